@@ -279,5 +279,5 @@ UPDATE Compra
 SET Saldo = COALESCE(Total, 0) - COALESCE((SELECT SUM(Pago) FROM Pago WHERE Pago.IdCompra = Compra.IdCompra), 0)
 WHERE IdCliente IN (SELECT IdCliente FROM Cliente
     WHERE (Proveedor = @Proveedor OR Ambos = 1)
-    AND (CHARINDEX(@Ruc, Ruc) > 0 OR CHARINDEX(@Ruc, Nombre) > 0));
+    AND (Ruc LIKE CONCAT('%', @Ruc, '%') OR Nombre LIKE CONCAT('%', @Ruc, '%')));
 GO

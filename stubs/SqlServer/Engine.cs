@@ -38,8 +38,6 @@ namespace SqlServer
         {
             db = new SqliteConnection("Data Source=" + file);
             db.Open();
-            // CHARINDEX(find, text): 1-based position, 0 when absent, ignoring case as SQL Server's default collation.
-            db.CreateFunction("CHARINDEX", (string find, string text) => text?.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1);
         }
 
         public void Dispose()
