@@ -70,7 +70,7 @@ namespace SqlServer
             var procedure = Regex.Match(batch, @"^(?:\s|--[^\n]*)*CREATE\s+PROC(?:EDURE)?\s+\[?(\w+)\]?(.*?)\bAS\b(.*)$", Options);
             if (procedure.Success)
             {
-                Run("CREATE TABLE IF NOT EXISTS __Procedure (Name TEXT PRIMARY KEY, Params TEXT, Body TEXT)", vars, results);
+                Run("CREATE TABLE IF NOT EXISTS __Procedure (Name TEXT PRIMARY KEY COLLATE NOCASE, Params TEXT, Body TEXT)", vars, results);
                 Run("INSERT INTO __Procedure VALUES (@name, @params, @body)", new Dictionary<string, object>
                 {
                     ["@name"] = procedure.Groups[1].Value,

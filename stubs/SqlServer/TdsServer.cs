@@ -107,16 +107,18 @@ namespace SqlServer
                     reply.Done(0xFD, 0, 0);
                     return;
             }
-            var request = new Reader(data);
+            bool rpc = type == 0x03;
+            byte last = rpc ? (byte)0xFE : (byte)0xFD;
             var parameters = new List<Param>();
             string sql;
             try
             {
+                var request = new Reader(data);
                 if (type == 0x01) // SQL batch
                 {
                     sql = request.Text((data.Length - request.At) / 2);
                 }
-                else if (type == 0x03 && request.UShort() == 0xFFFF && request.UShort() == 10) // RPC of sp_executesql
+                else if (rpc && request.UShort() == 0xFFFF && request.UShort() == 10) // sp_executesql
                 {
                     request.UShort();
                     while (request.At < data.Length)
@@ -130,7 +132,6 @@ namespace SqlServer
                     throw new NotSupportedException("Request type " + type + " is not supported.");
                 }
                 var vars = parameters.Skip(2).ToDictionary(p => p.Name, p => p.Value);
-                byte done = type == 0x03 ? (byte)0xFF : (byte)0xFD;
                 foreach (var result in engine.Execute(sql, vars))
                 {
                     if (result.Names != null)
@@ -138,9 +139,9 @@ namespace SqlServer
                         reply.Columns(result);
                         result.Rows.ForEach(row => reply.Row(result.Types, row));
                     }
-                    reply.Done(done, 0x11, result.Count);
+                    reply.Done(rpc ? (byte)0xFF : (byte)0xFD, 0x11, result.Count);
                 }
-                if (type == 0x03)
+                if (rpc)
                 {
                     reply.Bytes(0x79, 0, 0, 0, 0);
                     for (int i = 2; i < parameters.Count; i++)
@@ -151,13 +152,13 @@ namespace SqlServer
                         }
                     }
                 }
-                reply.Done(type == 0x03 ? (byte)0xFE : (byte)0xFD, 0, 0);
+                reply.Done(last, 0, 0);
             }
             catch (Exception e)
             {
                 reply.Clear();
                 reply.Error(e.Message);
-                reply.Done(type == 0x03 ? (byte)0xFE : (byte)0xFD, 0x02, 0);
+                reply.Done(last, 0x02, 0);
             }
         }
 
