@@ -94,6 +94,7 @@ namespace Mobile31.Controllers
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
             return saldo;
         }

@@ -96,7 +96,7 @@ namespace Mobile31.Controllers
         [HttpGet("FechaUltima/{idTipoFactura}/{fecha}/{idCompra}")]
         public async Task<ActionResult<IEnumerable<Compra>>> GetCompraFechaUltima(int idTipoFactura, DateTime fecha, int idCompra)
         {
-            return await _context.Compra.Where(it => it.IdTipoFactura == idTipoFactura && (it.FechaEditado == fecha && it.IdCompra < idCompra || it.FechaEditado < fecha)).OrderBy(it => it.FechaEditado).ThenBy(it => it.IdCompra).Take(3).ToListAsync();
+            return await _context.Compra.Where(it => it.IdTipoFactura == idTipoFactura && (it.FechaEditado == fecha && it.IdCompra < idCompra || it.FechaEditado < fecha)).OrderByDescending(it => it.FechaEditado).ThenByDescending(it => it.IdCompra).Take(3).ToListAsync();
         }
         // GET: api/Compras/5
         [HttpGet("{id}")]

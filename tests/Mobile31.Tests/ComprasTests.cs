@@ -68,9 +68,11 @@ namespace Mobile31.Tests
             var primera = await Nueva(15);
             var segunda = await Nueva(15);
             var tercera = await Nueva(15);
+            var cuarta = await Nueva(15);
+            var quinta = await Nueva(15);
 
-            Assert.Equal(new[] { segunda.IdCompra, tercera.IdCompra }, await Ids($"/api/Compras/FechaPrimera/15/{segunda.FechaEditado:o}/{primera.IdCompra}"));
-            Assert.Equal(new[] { primera.IdCompra, segunda.IdCompra }, await Ids($"/api/Compras/FechaUltima/15/{tercera.FechaEditado:o}/{tercera.IdCompra}"));
+            Assert.Equal(new[] { segunda.IdCompra, tercera.IdCompra, cuarta.IdCompra }, await Ids($"/api/Compras/FechaPrimera/15/{segunda.FechaEditado:o}/{primera.IdCompra}"));
+            Assert.Equal(new[] { cuarta.IdCompra, tercera.IdCompra, segunda.IdCompra }, await Ids($"/api/Compras/FechaUltima/15/{quinta.FechaEditado:o}/{quinta.IdCompra}"));
         }
 
         [Fact]
