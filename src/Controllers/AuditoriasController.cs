@@ -26,12 +26,12 @@ namespace Mobile31.Controllers
         /// Returns an empty list, not 404, when nothing matches; oldest Fecha first.
         /// </summary>
         [HttpGet("Borrados/{idTabla}")]
-        public async Task<ActionResult<IEnumerable<Auditoria>>> GetSeguridadBorrados(int idTabla)  // lista auditorias de una tabla
+        public async Task<ActionResult<IEnumerable<Auditoria>>> GetAuditoriaBorrados(int idTabla)  // lista auditorias de una tabla
         {
 
-            List<Auditoria> Ciudades_Borrados = await _context.Auditoria.FromSqlRaw("Select * From Auditoria Where idTipoAudita = {0} And idAuditaEstado = 4 Order by Fecha", idTabla).ToListAsync();
+            List<Auditoria> borrados = await _context.Auditoria.FromSqlRaw("Select * From Auditoria Where idTipoAudita = {0} And idAuditaEstado = 4 Order by Fecha", idTabla).ToListAsync();
 
-            return Ciudades_Borrados;
+            return borrados;
 
         }
 
@@ -40,16 +40,16 @@ namespace Mobile31.Controllers
         /// An unparseable fecha fails binding, and ApiController answers 400 before this runs.
         /// </summary>
         [HttpGet("Borrados/{idTabla}/{fecha}")]
-        public async Task<ActionResult<IEnumerable<Auditoria>>> GetSeguridadBorradosFecha(int idTabla, DateTime fecha)  // lista auditorias de una tabla
+        public async Task<ActionResult<IEnumerable<Auditoria>>> GetAuditoriaBorradosFecha(int idTabla, DateTime fecha)  // lista auditorias de una tabla
         {
 
             // Strictly later than fecha, so a record stamped exactly at fecha is excluded.
             // FromSqlRaw passes {0} and {1} as parameters.
             var sql = "Select * From Auditoria Where idTipoAudita = {0} And idAuditaEstado = 4 And fecha > {1} Order by Fecha";
 
-            List<Auditoria> Ciudades_Borrados = await _context.Auditoria.FromSqlRaw(sql, idTabla, fecha).ToListAsync();
+            List<Auditoria> borrados = await _context.Auditoria.FromSqlRaw(sql, idTabla, fecha).ToListAsync();
 
-            return Ciudades_Borrados;
+            return borrados;
 
         }
 
