@@ -100,7 +100,7 @@ namespace Mobile31.Controllers
         }
         // GET: api/Articulos/Fecha/{fecha}
         [HttpGet("Fecha/{fecha}")]
-        public async Task<ActionResult<IEnumerable<Articulo>>> GetPreguntaFecha(DateTime fecha)
+        public async Task<ActionResult<IEnumerable<Articulo>>> GetArticuloFecha(DateTime fecha)
         {
             var lista = await _context.Articulo.
                 Where(it => it.FechaEditado > fecha)
