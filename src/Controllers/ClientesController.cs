@@ -39,9 +39,9 @@ namespace Mobile31.Controllers
         [HttpGet("Ultimo/{proveedor}")]
         public async Task<ActionResult<Cliente>> GetClienteUltimo(bool proveedor)
         {
-            var ultimacita = await _context.Cliente.Where(cl => cl.Proveedor == proveedor).OrderByDescending(it => it.FechaEditado).FirstOrDefaultAsync();
+            var ultimoCliente = await _context.Cliente.Where(cl => cl.Proveedor == proveedor).OrderByDescending(it => it.FechaEditado).FirstOrDefaultAsync();
 
-            return ultimacita;
+            return ultimoCliente;
 
         }
 
@@ -87,13 +87,13 @@ namespace Mobile31.Controllers
             {
                 filtro3 = filtros[2];
             }
-            var total = await _context.Cliente
+            var pagina = await _context.Cliente
             .Where(it => (it.Nombre.Contains(filtros[0]) || it.Ruc.Contains(filtros[0])) && it.Nombre.Contains(filtro2) && it.Nombre.Contains(filtro3))
             .OrderBy(it => it.Nombre)
             .Skip((pageIndex - 1) * pageSize)
             .Take(pageSize)
             .ToListAsync();
-            return total;
+            return pagina;
         }
 
 
@@ -102,9 +102,9 @@ namespace Mobile31.Controllers
         [HttpGet("Tipo/{proveedor}/Fecha/{fecha}")]
         public async Task<ActionResult<IEnumerable<Cliente>>> GetClienteFecha(bool proveedor, DateTime fecha)
         {
-            var listacitas = await _context.Cliente.Where(it => it.FechaEditado > fecha && (it.Proveedor == proveedor || it.Ambos == true)).OrderBy(it => it.FechaEditado).ToListAsync();
+            var lista = await _context.Cliente.Where(it => it.FechaEditado > fecha && (it.Proveedor == proveedor || it.Ambos == true)).OrderBy(it => it.FechaEditado).ToListAsync();
 
-            return listacitas;
+            return lista;
 
         }
 
@@ -114,14 +114,14 @@ namespace Mobile31.Controllers
         [HttpGet("{id}")]
         public async Task<ActionResult<Cliente>> GetCliente(int id)
         {
-            var producto = await _context.Cliente.FindAsync(id);
+            var cliente = await _context.Cliente.FindAsync(id);
 
-            if (producto == null)
+            if (cliente == null)
             {
                 return NotFound();
             }
 
-            return producto;
+            return cliente;
         }
 
 
